@@ -69,11 +69,6 @@ public class EppGenerator
 
         e +=
        System.Environment.NewLine + "[NAGLOWEK]" + System.Environment.NewLine +
-       "\"IDENTYFIKATORYPLATNOSCI\"" + System.Environment.NewLine +
-       System.Environment.NewLine + "[ZAWARTOSC]" + System.Environment.NewLine;
-
-        e +=
-       System.Environment.NewLine + "[NAGLOWEK]" + System.Environment.NewLine +
        "\"DATYZAKONCZENIA\"" + System.Environment.NewLine +
        System.Environment.NewLine + "[ZAWARTOSC]" + System.Environment.NewLine;
 
